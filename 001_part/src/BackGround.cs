@@ -7,6 +7,9 @@ public class BackGround : MonoBehaviour
     public AudioClip[] Creepy;
     public AudioSource AudioBub;
     public AudioSource AudioCre;
+    /// <summary>
+    /// Min and max bounds for random intervals between ambient bubble and creepy sounds.
+    /// </summary>
     public float BubMin;
     public float BubMax;
     public float CreMin;
@@ -51,6 +54,11 @@ public class BackGround : MonoBehaviour
         }
 
 
+    }
+
+    public void EndOfBubble()
+    {
+        AudioBub.enabled = false;
     }
 
 }

@@ -6,7 +6,7 @@ using TMPro;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public class PlayerMove : MonoBehaviour
+public partial class PlayerMove : MonoBehaviour
 {
     bool isMoving;
     private Vector3 origPos, targetPos;
@@ -153,6 +153,7 @@ public class PlayerMove : MonoBehaviour
         AudioMusic.Play();
         SetupNextItem();
         StartCoroutine(ChangeCode(true));
+        StartCoroutine(putButtonsUp());
         PukeImage.SetActive(false);
         GameState = 1;
     }
@@ -160,17 +161,6 @@ public class PlayerMove : MonoBehaviour
     public void BackToMain()
     {
         SceneManager.LoadScene("Menu");
-    }
-
-    public void EndGame(bool win)
-    {
-        GameState = 2;
-        // MaxLevel only goes up, so replaying an older level never locks later ones.
-        if ((win) && (gm.MaxLevel < LevelNum + 1))
-        {
-            gm.MaxLevel = LevelNum + 1;
-        }
-        Invoke("BackToMain", EndTime);
     }
 
     // Start is called before the first frame update
@@ -183,7 +173,7 @@ public class PlayerMove : MonoBehaviour
 
         GameState = 0;
         Intro.SetActive(true);
-        Invoke("GoPlayer", IntroTime);
+        StartCoroutine(GameIntro());
         isMoving = false;
 
         // LevelMax is clamped to the last row of codes, so a Random.Range over LevelMin..LevelMax

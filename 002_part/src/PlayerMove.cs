@@ -8,59 +8,10 @@ using TMPro;
 
 public partial class PlayerMove : MonoBehaviour
 {
-    #region Cdts for integer coordinate
-    [Header("object")]
-    public float timeToMove;
-    public float timeToShowCode;
-    public Tilemap wall;
-    public Tilemap ground;
-    public float timeToSwitch;
-    public float timeToWarn;
-    public int LevelMin;
-    public int LevelMax;
-    public GameObject ButtonDisplay;
-    public GameObject DeathButton1;
-    public GameObject DeathButton2;
-    public TextMeshProUGUI Up;
-    public TextMeshProUGUI Down;
-    public TextMeshProUGUI Left;
-    public TextMeshProUGUI Right;
-    public TextMeshProUGUI Death1;
-    public TextMeshProUGUI Death2;
-    public int[] Recipe;
-    public float[] Collect;
-    public GameObject Items;
-    public SpriteRenderer GoalItem;
-    public Image TimeLeft;
-    public Item Bogracs;
-    public Sprite UpAll;
-    public Sprite DownEmpty;
-    public Sprite DownHold;
-    public Sprite LeftEmpty;
-    public Sprite LeftHold;
-    public GameObject Intro;
-    public float IntroTime;
-    public float EndTime;
-    public int LevelNum;
-    public AudioClip Drops;
-    public AudioClip Picksup;
-    public AudioClip Wins;
-    public AudioClip Pukes;
-    public AudioClip[] Mage;
-    public AudioSource AudioSo;
-    public AudioSource AudioMusic;
-    public GameObject PukeImage;
-    public GameObject WinB;
-    public GameObject LoosePB;
-    public GameObject LooseCB;
-    public GameObject EscalationMark;
-    #endregion
+    int colorActive;
+    public TextMeshProUGUI RedSelf;
+    bool CanIWin;
 
-    public void GoPlayer() => canMove = true;
-    public void BackToMain()
-    {
-        SceneManager.LoadScene(0);
-    }
     IEnumerator putButtonsUp()
     {
         while (true)
@@ -121,17 +72,18 @@ public partial class PlayerMove : MonoBehaviour
         Intro.SetActive(true);
         yield return new WaitForSeconds(IntroTime);
         Intro.SetActive(false);
-        canMove = true;
+        GoPlayer();
     }
 
     public void EndGame(bool win)
     {
+        GameState = 2;
         // Stops the direction cycle and the intro so neither can change state during the end
         // sequence.
         StopAllCoroutines();
         foreach (var item in GameObject.FindGameObjectsWithTag("Bubble"))
         {
-            item.GetComponent<BubbleSpawner>().EndOfBubble();
+            item.GetComponent<BackGround>().EndOfBubble();
         }
         if (win == false)
         {
@@ -151,6 +103,7 @@ public partial class PlayerMove : MonoBehaviour
             // The win path runs only while CanIWin is false.
             if (CanIWin == false)
             {
+                CanIWin = true;
                 AudioSo.clip = Wins;
                 AudioMusic.Stop();
                 AudioSo.volume = 1f;
@@ -170,19 +123,18 @@ public partial class PlayerMove : MonoBehaviour
             LoosePB.SetActive(true);
             yield return new WaitForSeconds(EndTime);
             LoosePB.SetActive(false);
-            // A loss reloads this level's scene, using LevelNum as the build index.
-            SceneManager.LoadScene(LevelNum);
+            // A loss reloads this level's scene, named "Map" plus LevelNum.
+            SceneManager.LoadScene("Map" + LevelNum.ToString());
         }
         else
         {
-            LooseCB.SetActive(true);
+            WinB.SetActive(true);
             yield return new WaitForSeconds(EndTime);
-            LooseCB.SetActive(false);
+            WinB.SetActive(false);
             // Mathf.Max keeps unlocking monotonic, so replaying an earlier level never lowers
             // MaxLevel. Winning level 3 with MaxLevel 5 leaves it at 5.
             GameManager.Instance.MaxLevel = Mathf.Max(GameManager.Instance.MaxLevel, LevelNum + 1);
-            // Scene 1 is the level-select menu.
-            SceneManager.LoadScene(1);
+            BackToMain();
         }
 
     }
