@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public string name { get; set; }
         internal bool dead;
 
         internal virtual bool Dead => dead;
