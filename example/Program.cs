@@ -23,7 +23,7 @@ while ((line = Console.ReadLine()) != null)
 
 static string Status()
 {
-    GameManager gm = GameObject.Find("GameManager").GetComponent<GameManager>();
+    GameManager gm = GameManager.Instance;
     if (Engine.Scene == "Menu")
     {
         return "Menu MaxLevel " + gm.MaxLevel + " |" + string.Concat(Enumerable.Range(1, 3).Select(n =>

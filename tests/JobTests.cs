@@ -89,6 +89,8 @@ public class JobTests
         Scenes.Click("Back");
         Assert.Same(first, Gm);
         Assert.Equal(new[] { "Good", "Good", "Bad" }, Buttons());
+        Scenes.Run(Scenes.Step, Alpha2);
+        Assert.Equal("Map2", Engine.Scene);
     }
 
     [Fact]

@@ -13,7 +13,7 @@ public class ButtonColor : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        gm = GameObject.Find("GameManager").GetComponent<GameManager>();
+        gm = GameManager.Instance;
         sr = gameObject.GetComponent<Image>();
         // A level counts as unlocked when its number is at most MaxLevel, the same test LoadScene
         // uses.

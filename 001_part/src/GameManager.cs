@@ -16,7 +16,7 @@ public class GameManager : MonoBehaviour
             if (instance == null)
             {
                 // This only builds a plain C# object that Unity never attaches to a GameObject;
-                // the scripts shown look the manager up with GameObject.Find instead.
+                // the menu reads the manager that Awake set here, never a copy waiting to be destroyed.
                 instance = new GameManager();
             }
             return instance;

@@ -8,7 +8,7 @@ public class InputScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        gm = GameObject.Find("GameManager").GetComponent<GameManager>();        
+        gm = GameManager.Instance;
     }
 
     // Update is called once per frame

@@ -51,6 +51,10 @@ namespace UnityEngine
                 foreach (MonoBehaviour b in Scripts()) b.Tick();
             }
             finally { endOfFrame = false; }
+            foreach (GameObject go in doomed.ToList()) Kill(go);
+            doomed.Clear();
+            // A loaded scene wakes now and starts in the next frame; what it destroys on waking
+            // goes at the end of that frame, as in Unity.
             if (toLoad != null)
             {
                 Scene = toLoad;
@@ -58,8 +62,6 @@ namespace UnityEngine
                 foreach (GameObject go in scene.Where(g => !g.kept).ToList()) Kill(go);
                 builders[Scene]();
             }
-            foreach (GameObject go in doomed.ToList()) Kill(go);
-            doomed.Clear();
         }
 
         static List<T> All<T>() => scene.ToList().SelectMany(g => g.components.OfType<T>()).ToList();

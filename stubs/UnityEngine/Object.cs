@@ -102,7 +102,8 @@ namespace UnityEngine
 
         public void SetActive(bool value) => active = value;
 
-        public static GameObject Find(string name) => Engine.scene.FirstOrDefault(g => g.name == name);
+        // The loaded scene is searched before the objects kept across loads.
+        public static GameObject Find(string name) => Engine.scene.OrderBy(g => g.kept).FirstOrDefault(g => g.name == name);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.scene.Where(g => g.tag == tag).ToArray();
     }
