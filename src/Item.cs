@@ -92,7 +92,7 @@ public class Item : MonoBehaviour
         if (Triggered) {  return; }
         Triggered = true;
 
-        GameObject bm = Instantiate(BlowUpPrefab, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+        GameObject bm = Instantiate(BlowUpPrefab, transform.position, Quaternion.identity);
         // The blow-up is parented to this item, so it moves with it and is destroyed along with
         // it.
         bm.transform.parent = gameObject.transform;

@@ -366,8 +366,7 @@ public partial class PlayerMove : MonoBehaviour
         if (wall.HasTile(gridPosition))
         {
             // Mage must hold at least three clips.
-            int randmage = Random.Range(0, 3);
-            AudioSo.clip = Mage[randmage];
+            AudioSo.clip = Mage[Random.Range(0, 3)];
             AudioSo.Play();
             return false;
         }
