@@ -10,7 +10,7 @@ public partial class PlayerMove : MonoBehaviour
 {
     int colorActive;
     public TextMeshProUGUI RedSelf;
-    bool CanIWin;
+    bool HasWon;
 
     IEnumerator putButtonsUp()
     {
@@ -100,10 +100,10 @@ public partial class PlayerMove : MonoBehaviour
         }
         else
         {
-            // The win path runs only while CanIWin is false.
-            if (CanIWin == false)
+            // The win path runs only once.
+            if (HasWon == false)
             {
-                CanIWin = true;
+                HasWon = true;
                 AudioSo.clip = Wins;
                 AudioMusic.Stop();
                 AudioSo.volume = 1f;
